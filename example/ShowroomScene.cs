@@ -31,7 +31,7 @@ public static class ShowroomScene
 		GameObject about = Add("About", app.menuMaster, true);
 		LinkUIToParameter link = about.AddComponent<LinkUIToParameter>();
 		link.outputField = about.AddComponent<Text>();
-		link.codedTextTemplate = "<AppName> <Version> - <CompanyName> <Year>";
+		link.codedTextTemplate = "<ProductName> (<AppName>) <Version> - <CompanyName> <Year>";
 
 		I3DInteractionManager i3d = Rig(app.system3DI, "CameraI3D", "", out GameObject targetX, out GameObject targetY).AddComponent<I3DInteractionManager>();
 		i3d.targetReferenceX = targetX;

@@ -13,8 +13,7 @@ public class LinkUIToParameter : MonoBehaviour {
 	private string outputText;
 
 	/// <summary>
-	/// The tooltip lists &lt;ProductName&gt;, but Start replaces &lt;AppName&gt;; &lt;Year&gt; also
-	/// works.
+	/// Start replaces &lt;AppName&gt; as &lt;ProductName&gt;; &lt;Year&gt; also works.
 	/// </summary>
 	[Tooltip("available fields:\n<CompanyName>\n<ProductName>\n<BundleID>\n<Version>\n<BundleVersionCode>\n<UnityVersion>\n<PersistentDataPath>\n<Platform>\n<SystemLanguage>")]
 	private string bundleVersionCode;
@@ -23,6 +22,7 @@ public class LinkUIToParameter : MonoBehaviour {
 	// Placeholders must match exactly and case-sensitively; unknown ones remain as literal text.
 	outputText = codedTextTemplate.Replace("<CompanyName>", Application.companyName);		
 	outputText = outputText.Replace("<AppName>", Application.productName);
+	outputText = outputText.Replace("<ProductName>", Application.productName);
 	outputText = outputText.Replace("<BundleID>", Application.bundleIdentifier);
 	// Version is given a "v" prefix.
 	outputText = outputText.Replace("<Version>", "v" + Application.version);
