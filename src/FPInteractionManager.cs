@@ -54,14 +54,13 @@ public class FPInteractionManager : MonoBehaviour
 		if(Input.touchCount == 3 && panEnabled)
 		{
 			if(Input.touchCount>0){
-				// Touch deltas are divided by sensibilityFactor, so the default 0.01 multiplies
-				// them by 100; the touchCount check is always true here, so the LeftAlt branch
-				// never runs.
-				targetReferenceX.transform.localPosition -= new Vector3(Input.GetTouch(0).deltaPosition.x, 0, Input.GetTouch(0).deltaPosition.y) / (sensibilityFactor) ;
+				// Touch deltas are scaled by sensibilityFactor; the touchCount check is always
+				// true here, so the LeftAlt branch never runs.
+				targetReferenceX.transform.localPosition -= new Vector3(Input.GetTouch(0).deltaPosition.x, 0, Input.GetTouch(0).deltaPosition.y) * (sensibilityFactor) ;
 			}
 			else if(Input.GetKey(KeyCode.LeftAlt))
 			{
-				targetReferenceX.transform.localPosition -= new Vector3(Input.mousePosition.x - prevPos.x, 0, Input.mousePosition.y - prevPos.y) / (sensibilityFactor) ;
+				targetReferenceX.transform.localPosition -= new Vector3(Input.mousePosition.x - prevPos.x, 0, Input.mousePosition.y - prevPos.y) * (sensibilityFactor) ;
 			}
 		}
 
