@@ -82,14 +82,14 @@ public static class Program
 		string line = new string(' ', depth * 2) + g.name + (g.activeSelf ? " on" : " off") + " pos " + t.position + " rot " + t.rotation.eulerAngles;
 		if (t is RectTransform r)
 			line += " anchored " + r.anchoredPosition + " size " + r.sizeDelta;
-		if (g.GetComponent<Text>())
-			line += " text \"" + g.GetComponent<Text>().text + "\"";
-		if (g.GetComponent<Image>())
-			line += " colour " + g.GetComponent<Image>().color;
-		if (g.GetComponent<AnimateMaterialValues>())
-			line += string.Concat(g.GetComponent<AnimateMaterialValues>().mat.colors.Select(c => " " + c.Key + " " + c.Value));
-		if (g.GetComponent<Animator>())
-			line += " triggers [" + string.Join(", ", g.GetComponent<Animator>().triggers) + "]";
+		if (g.GetComponent<Text>() is Text text)
+			line += " text \"" + text.text + "\"";
+		if (g.GetComponent<Image>() is Image image)
+			line += " colour " + image.color;
+		if (g.GetComponent<AnimateMaterialValues>() is AnimateMaterialValues emission)
+			line += string.Concat(emission.mat.colors.Select(c => " " + c.Key + " " + c.Value));
+		if (g.GetComponent<Animator>() is Animator animator)
+			line += " triggers [" + string.Join(", ", animator.triggers) + "]";
 		Console.WriteLine(line);
 		foreach (Transform child in t)
 			Show(child, depth + 1);

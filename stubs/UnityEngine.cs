@@ -34,7 +34,7 @@ namespace UnityEngine
 					PlayerLoop.objects.Add(g);
 			}
 			GameObject copy = (GameObject)copies[original];
-			copy.transform.parentTransform = null;
+			copy.transform.parent = null;
 			return copy;
 		}
 
@@ -121,7 +121,7 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component, new()
 		{
 			T c = new T();
-			c.owner = this;
+			c.gameObject = this;
 			if (c is RectTransform r)
 			{
 				components.Remove(transform);
@@ -134,13 +134,11 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		internal GameObject owner;
+		public GameObject gameObject { get; internal set; }
+		public Transform transform => gameObject.transform;
 
-		public GameObject gameObject => owner;
-		public Transform transform => owner.transform;
-
-		public T GetComponent<T>() => owner.GetComponent<T>();
-		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
+		public T GetComponent<T>() => gameObject.GetComponent<T>();
+		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 	}
 
 	public class MonoBehaviour : Component
@@ -165,10 +163,9 @@ namespace UnityEngine
 	{
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
-		internal Transform parentTransform;
 		List<Transform> children = new List<Transform>();
 
-		public Transform parent => parentTransform;
+		public Transform parent { get; internal set; }
 
 		public Vector3 position
 		{
@@ -190,7 +187,7 @@ namespace UnityEngine
 			Quaternion worldRotation = rotation;
 			if (parent != null)
 				parent.children.Remove(this);
-			parentTransform = p;
+			parent = p;
 			if (p != null)
 				p.children.Add(this);
 			if (worldPositionStays)

@@ -58,19 +58,21 @@ public class ShowroomTests
 		Assert.InRange(Vector3.Distance(expected * Vector3.up, actual * Vector3.up), 0, 1e-4f);
 	}
 
+	static string ActiveRoots() => string.Concat(roots.Select(r => Find(r).activeSelf ? 1 : 0));
+
 	static void AssertSwitch(System.Action switchTo, AppManager.eAppState state, string expected)
 	{
 		for (int i = 0; i < roots.Length; i++)
 			Find(roots[i]).SetActive(expected[i] == '0');
 		switchTo();
 		Assert.Equal(state, AppManager.appState);
-		Assert.Equal(expected, string.Concat(roots.Select(r => Find(r).activeSelf ? 1 : 0)));
+		Assert.Equal(expected, ActiveRoots());
 	}
 
 	[Fact]
 	public void Modes_EachSwitchSetsAllSixRootsAndTheState()
 	{
-		Assert.Equal("100000", string.Concat(roots.Select(r => Find(r).activeSelf ? 1 : 0)));
+		Assert.Equal("100000", ActiveRoots());
 		AssertSwitch(App.SwitchToModeRA, AppManager.eAppState.AR, "001010");
 		AssertSwitch(App.SwitchToModeI3D, AppManager.eAppState.I3D, "000101");
 		AssertSwitch(App.SwitchToMenu, AppManager.eAppState.Menu, "100000");
