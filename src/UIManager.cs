@@ -83,7 +83,7 @@ public class UIManager : MonoBehaviour {
         float currHeight = 0;
         
 		windowRsc.gameObject.SetActive(true);
-		if ( animationCamera )
+		if ( activeAnimation )
 			EndActiveAnimation();
 		
 		// Destroy is deferred, so the old rows stay present until the end of the frame.

@@ -133,6 +133,12 @@ public class ShowroomTests
 		UI.EndActiveAnimation();
 		Assert.False(Window.uiAnimationViewer.gameObject.activeSelf);
 		Assert.False(Find("AnimationCamera").activeSelf);
+		// Without a linked camera, showing another window still closes the viewer.
+		UI.windowDB[1].linkedCamera = null;
+		UI.SetWindow(1);
+		UI.PlayActiveAnimation();
+		UI.SetWindow(0);
+		Assert.False(Window.uiAnimationViewer.gameObject.activeSelf);
 	}
 
 	[Fact]
