@@ -125,7 +125,7 @@ public class UIManager : MonoBehaviour {
 
 		for ( int i = 0; i < windowDB[id].entries.Count; i++ )
 		{
-			tempEntryRess = Instantiate(windowRsc.uiEntryRsc.gameObject) as GameObject;
+			tempEntryRess = Instantiate(windowRsc.uiEntryRsc.gameObject);
 			tempEntryRess.name = "line" + i.ToString();
 			// false keeps the template's local layout rather than its world position.
 			tempEntryRess.transform.SetParent(this.windowRsc.entryMaster.transform, false);

@@ -21,10 +21,10 @@ namespace UnityEngine
 		/// <summary>
 		/// A deep copy of a GameObject: fields that point inside the original hierarchy point at the copies.
 		/// </summary>
-		public static Object Instantiate(Object original)
+		public static T Instantiate<T>(T original) where T : Object
 		{
 			Dictionary<Object, Object> copies = new Dictionary<Object, Object>();
-			Gather((GameObject)original, copies);
+			Gather((GameObject)(Object)original, copies);
 			foreach (KeyValuePair<Object, Object> pair in copies)
 			{
 				for (Type t = pair.Key.GetType(); t != null; t = t.BaseType)
@@ -35,7 +35,7 @@ namespace UnityEngine
 			}
 			GameObject copy = (GameObject)copies[original];
 			copy.transform.parent = null;
-			return copy;
+			return (T)(Object)copy;
 		}
 
 		static void Gather(GameObject g, Dictionary<Object, Object> copies)

@@ -283,7 +283,7 @@ public class ShowroomTests
 
 		LinkUIToParameter link = Find("About").GetComponent<LinkUIToParameter>();
 		link.codedTextTemplate = "<BundleID>|<BundleVersionCode>|<UnityVersion>|<PersistentDataPath>|<Platform>|<SystemLanguage>|<Unknown>";
-		GameObject copy = (GameObject)Object.Instantiate(link.gameObject);
+		GameObject copy = Object.Instantiate(link.gameObject);
 		copy.transform.SetParent(Find("Menu").transform, false);
 		Frames(1);
 		Assert.Equal(string.Join("|", "com.example.showroom", "", Application.unityVersion, Application.persistentDataPath, Application.platform, Application.systemLanguage, "<Unknown>"),
