@@ -61,7 +61,7 @@ public class UIManager : MonoBehaviour {
    	        if (_image != null)
                {
                  if (nr == -1)
-					_image.color = new Color(0f, 0f, 0f, 0f);
+					_image.color = Color.clear;
 	   		     else
 	   		     {
 				   // With nr 3, stars 0 to 2 use colorOn and the rest colorOff.

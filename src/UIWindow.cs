@@ -78,7 +78,7 @@ public class UIWindow
     public UIWindow ( )
     {
         // Replaces the field initializer with the same mid-gray.
-        colorOff = new UnityEngine.Color(0.5f, 0.5f, 0.5f);
+        colorOff = UnityEngine.Color.gray;
         entries = new List<UIEntry>();
     }
 
