@@ -43,9 +43,7 @@ public class BandeauAnim : MonoBehaviour {
 
     public void Hide()
     {
-        Vector3 position = target.anchoredPosition3D;
-        position = posClosed;
-        target.anchoredPosition3D = position;
+        target.anchoredPosition3D = posClosed;
         shown = false;
     }
 
@@ -65,9 +63,7 @@ public class BandeauAnim : MonoBehaviour {
 
     public void Show()
     {
-        Vector3 position = target.anchoredPosition3D;
-        position = posOpen;
-        target.anchoredPosition3D = position;
+        target.anchoredPosition3D = posOpen;
         shown = true;
     }
 
